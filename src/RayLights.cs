@@ -55,6 +55,7 @@ public class RayLights : MonoBehaviour
             float lerp = Mathf.PingPong(Time.time, 1.0f) * Speed;
 
             lightsColor = Color.Lerp(Color.white, Color.black, lerp);
+            lights.color = lightsColor;
         }
 
         if (Mode == lightMode.flashlight)

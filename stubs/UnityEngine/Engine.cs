@@ -37,7 +37,7 @@ namespace UnityEngine
 			level = build;
 			foreach (var g in objects) g.destroyed = true;
 			objects.Clear(); doomed.Clear(); routines.Clear(); screen.Clear();
-			Time.t = 0; Time.frameCount = 0; Time.timeScale = 1;
+			Time.t = 0; Time.frameCount = 0; Time.timeScale = 1; quit = false;
 			Random.rng = new System.Random(1);
 			Physics.Clear();
 			loading = true;

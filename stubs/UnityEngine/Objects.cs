@@ -117,7 +117,7 @@ namespace UnityEngine
 			Host.Send(go, methodName, value, true, options == SendMessageOptions.RequireReceiver, true);
 
 		public GameObject gameObject => go;
-		public Transform transform => go.transform;
+		public Transform transform => (Transform)go.comps[0];
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Light light => GetComponent<Light>();
