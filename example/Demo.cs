@@ -195,8 +195,8 @@ public static class Demo
 		Add<Rigidbody>(crate);
 
 		// The enemy, behind the player and out of its attack range.
-		var enemy = Obj("Enemy", 0, 3, -40, tag: "Enemy");
-		Add<Rigidbody>(enemy);
+		var enemy = Obj("Enemy", 0, 2, -40, tag: "Enemy");
+		Add<Rigidbody>(enemy, r => r.useGravity = false);
 		Box(enemy, 1, 1, 1);
 		Add<AudioSource>(enemy);
 		Add<AI_Shoot>(enemy, a =>

@@ -112,7 +112,7 @@ public class AI_Shoot : MonoBehaviour
 		// apart from the bullet body's path.
 		if (Physics.Raycast(transform.position, direction, out hit, attackRange * 2f))
 		{
-			hit.collider.SendMessageUpwards("ApplyDamage", Damage, SendMessageOptions.DontRequireReceiver);
+			hit.collider.SendMessageUpwards("ApplyDamage", (int)Damage, SendMessageOptions.DontRequireReceiver);
 			if (hit.rigidbody)
 			{
 				hit.rigidbody.AddForceAtPosition(250f * direction, hit.point);

@@ -234,6 +234,8 @@ namespace UnityEngine
 						rb.transform.position += m;
 						float into = Vector3.Dot(rb.velocity, m.normalized);
 						if (into < 0) rb.velocity -= m.normalized * into;
+						// Resting on a surface, it slows along it.
+						if (m.y > 0) rb.velocity = new Vector3(rb.velocity.x * 0.8f, rb.velocity.y, rb.velocity.z * 0.8f);
 					}
 			}
 			var all = All();
