@@ -44,4 +44,67 @@ public class VehicleTests
 		Play("");
 		Assert.True(crate.rigidbody.velocity.z > 5);
 	}
+
+	[Fact]
+	public void ActionInTheTriggerGetsInAndAgainGetsOut()
+	{
+		Ready();
+		var player = Get("Player");
+		var jeep = Get("Jeep");
+		player.transform.position = new Vector3(3, 1, 0);
+		Play("");
+		Play("Action");
+		Assert.True(player.active);
+		IntoTheJeep();
+		Assert.False(player.active);
+		Assert.Equal("Player", jeep.tag);
+		Assert.True(Get<Camera>("JeepCamera").enabled && Get<AudioListener>("JeepCamera").enabled);
+		Assert.False(Camera.main);
+		Play("");
+		Play("Action");
+		Play("");
+		Assert.True(player.active);
+		Assert.Equal("Vehicle", jeep.tag);
+		Near(new Vector3(10, 1, 0), player.transform.position);
+		Assert.True(Camera.main == Get<Camera>("Main Camera"));
+		Assert.False(Get<Camera>("JeepCamera").enabled || Get<AudioListener>("JeepCamera").enabled);
+		Play("Fire1");
+		Assert.False(Shown("Ammo: 100"));
+	}
+
+	[Fact]
+	public void EmptyJeepCoastsToAStop()
+	{
+		Ready();
+		var jeep = Get<Rigidbody>("Jeep");
+		jeep.velocity = new Vector3(3, 0, 10);
+		Play("");
+		Assert.Equal(0f, jeep.velocity.x);
+		Assert.True(jeep.velocity.z > 1);
+		Play("50");
+		Assert.Equal(0f, jeep.velocity.z, 2);
+		Assert.True(jeep.transform.position.z > 0.5f);
+	}
+
+	[Fact]
+	public void WheelsSitOnTheGroundOrHangAndSteerSpinAndSlip()
+	{
+		Ready();
+		var wheel = Get("Wheel").transform;
+		Near(new Vector3(7, 0.4f, 1.5f), wheel.position);
+		Get<WheelCollider>("WheelCollider").steerAngle = 30;
+		Play("");
+		Assert.Equal(30f, wheel.localEulerAngles.y, 1);
+		IntoTheJeep();
+		Get<Rigidbody>("Jeep").velocity = new Vector3(5, 0, 0);
+		Assert.Contains("made Slip(Clone)", Play(""));
+		Get<Rigidbody>("Jeep").velocity = new Vector3(0, 0, 5);
+		Play("");
+		var spin = wheel.localEulerAngles.x;
+		Play("");
+		Assert.NotEqual(spin, wheel.localEulerAngles.x);
+		Get("Jeep").transform.position = new Vector3(8, 5, 0);
+		Play("");
+		Assert.Equal(5.2f, wheel.position.y, 1);
+	}
 }
