@@ -35,6 +35,17 @@ public class GunTests
 	}
 
 	[Fact]
+	public void ShotAtTheEnemyMakesNoSparkButPushesIt()
+	{
+		Ready();
+		Play("Mouse_X=22.5 Mouse_Y=0.1");
+		var heard = Play("Fire1");
+		Assert.Contains("sound Shot (Rifle)", heard);
+		Assert.DoesNotContain("made Spark", heard);
+		Assert.True(Get<Rigidbody>("Enemy").velocity.z < -1);
+	}
+
+	[Fact]
 	public void XStepsTheModesAndAutoAndBurstFireAtTheirRate()
 	{
 		Ready();
