@@ -118,7 +118,7 @@ public class GrenadeTests
 		Throw();
 		Play("160");
 		Assert.Equal(2, Heard("made Explosion(Clone)"));
-		Assert.Equal(0, Object.FindObjectsOfType(typeof(RayExplosive)).Length);
+		Assert.Empty(Object.FindObjectsOfType(typeof(RayExplosive)));
 	}
 
 	[Fact]
