@@ -24,7 +24,7 @@ namespace UnityEngine
 
 		/// <summary>What OnGUI drew in the last frame, and each GUITexture on the screen.</summary>
 		public static List<string> screen = new List<string>();
-		/// <summary>Sounds started, objects made and destroyed, errors and log lines, in order.</summary>
+		/// <summary>Sounds started, objects made and destroyed, and errors, in order.</summary>
 		public static List<string> events = new List<string>();
 		public static bool quit;
 
@@ -239,7 +239,7 @@ namespace UnityEngine
 		public static bool lockCursor;
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill, ScaleAndCrop }
 
 	public class GUIContent
 	{
@@ -338,7 +338,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) => Host.Note("log: " + message);
 		public static void LogError(object message) => Host.Note("error: " + message);
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}

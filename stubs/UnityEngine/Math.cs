@@ -219,6 +219,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9
+		Alpha1, Alpha2, Alpha3, Alpha4, Alpha5
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		public bool emit, useWorldSpace = true;
 		public float minEnergy = 1, maxEnergy = 1, minEmission = 50, maxEmission = 50, minSize = 0.1f, maxSize = 0.1f;
-		public Vector3 localVelocity;
 		List<Particle> list = new List<Particle>();
 		float due;
 		Vector3 last;
@@ -52,7 +51,6 @@ namespace UnityEngine
 					list.Add(new Particle
 					{
 						position = here,
-						velocity = transform.TransformDirection(localVelocity),
 						energy = Random.Range(minEnergy, maxEnergy),
 						size = Random.Range(minSize, maxSize)
 					});

@@ -90,7 +90,7 @@ namespace UnityEngine
 	{
 		public float mass = 1;
 		public Vector3 velocity;
-		public bool useGravity = true, isKinematic, freezeRotation;
+		public bool useGravity = true, freezeRotation;
 		internal Vector3? moveTo;
 
 		public void AddForce(Vector3 force) => velocity += force / mass * 0.02f;
@@ -113,7 +113,6 @@ namespace UnityEngine
 		public Collider collider;
 		public GameObject gameObject => collider.gameObject;
 		public Transform transform => collider.transform;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 	}
 
 	public static class Physics
@@ -219,13 +218,12 @@ namespace UnityEngine
 			foreach (var rb in Host.Live().SelectMany(g => g.comps.OfType<Rigidbody>()))
 			{
 				if (rb.moveTo is Vector3 to) rb.transform.position = to;
-				else if (!rb.isKinematic)
+				else
 				{
 					if (rb.useGravity) rb.velocity.y -= 9.81f * dt;
 					rb.transform.position += rb.velocity * dt;
 				}
 				rb.moveTo = null;
-				if (rb.isKinematic) continue;
 				foreach (var c in rb.gameObject.comps.OfType<Collider>().Where(c => c.enabled && !c.isTrigger && !(c is WheelCollider)))
 					foreach (var s in Solid().Where(s => !s.attachedRigidbody && !Ignored(c, s)))
 					{
