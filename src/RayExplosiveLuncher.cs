@@ -47,6 +47,7 @@ public class RayExplosiveLuncher : MonoBehaviour
 		if (count > 0)
 		{
 			throwing = true;
+			int thrown = i;
 			Vector3 pos = ThrowPos.position + new Vector3(0, 0, 0.01f);
             Rigidbody release = (Rigidbody)Instantiate(explosive[i], pos, ThrowPos.rotation);
 			release.velocity = ThrowPos.TransformDirection(new Vector3(0, 0, power));
@@ -54,7 +55,7 @@ public class RayExplosiveLuncher : MonoBehaviour
 			Power = MinSpeed;
 			throwing = false;
 			if (!neverEmpty)
-				counts[i] = counts[i] - 1 ;
+				counts[thrown] = counts[thrown] - 1 ;
 		}
 		else
 		{

@@ -32,6 +32,11 @@ public class GrenadeTests
 		Play("30");
 		Assert.True(Shown("Count:   2"));
 		Assert.True(Shown("Box \"\" (650, 540, 10, 20)"));
+		Throw();
+		Play("5");
+		Play("x");
+		Play("30");
+		Assert.Equal(new[] { 1, 3 }, Get<RayExplosiveLuncher>("Launcher").counts[..2]);
 	}
 
 	[Fact]
