@@ -87,7 +87,7 @@ public static class Demo
 			s.Name = name;
 			s.Modes = modes;
 			s.Muzzle = muzzle;
-			s.CasingSpawn = Obj("CasingSpawn", 0.1f, 0, 0.1f, g);
+			s.CasingSpawn = Obj("CasingSpawn", 0.6f, 0, 0, g);
 			(s.Spark, s.Smoke, s.BulletHole, s.Casing) = (spark, smoke, hole, casing);
 			(s.Ssound, s.Rsound, s.Dsound) = (Clip("Shot"), Clip("Reload"), Clip("Empty"));
 			s.maxSpread = 0.02f;
@@ -155,7 +155,13 @@ public static class Demo
 
 		var launcher = Obj("Launcher", 0.3f, -0.3f, 0.4f, holder);
 		Model(launcher, "LauncherBody");
-		Add<RayGunPoser>(launcher, p => p.HipPos = launcher.transform.localPosition);
+		Add<RayGunPoser>(launcher, p =>
+		{
+			p.HipPos = launcher.transform.localPosition;
+			p.AimPos = new Vector3(0, -0.2f, 0.4f);
+			p.SprintPos = new Vector3(0.4f, -0.4f, 0.2f);
+			p.SprintRot = new Vector3(0, -40, 0);
+		});
 		Add<RayExplosiveLuncher>(launcher, l =>
 		{
 			l.explosive = new[]
@@ -214,6 +220,7 @@ public static class Demo
 		Add<BoxCollider>(jeep, b => { b.center = new Vector3(0, 1, 0); b.size = new Vector3(6, 2, 8); b.isTrigger = true; });
 		var jeepCam = Obj("JeepCamera", 0, 2, -1, jeep);
 		Add<Camera>(jeepCam);
+		var jeepLook = Add<MouseLook>(jeepCam, m => m.enabled = false);
 		var jeepEar = Add<AudioListener>(jeepCam, l => l.enabled = false);
 		var mount = Obj("MountedGun", 0, 1.5f, 0.5f, jeep);
 		var gunFlash = Model(mount, "GunMuzzle");
@@ -228,7 +235,7 @@ public static class Demo
 			m.BulletHole = hole;
 			m.Smoke = smoke;
 		});
-		Add<RayInOut>(jeep, r => { r.Mode = enter.Vehicle; r.Control = mounted; r.VehicleCam = jeepCam.camera; r.CamListener = jeepEar; });
+		Add<RayInOut>(jeep, r => { r.Mode = enter.Vehicle; r.Control = mounted; r.Look = jeepLook; r.VehicleCam = jeepCam.camera; r.CamListener = jeepEar; });
 		foreach (var (x, z) in new[] { (-1f, 1.5f), (1f, 1.5f), (-1f, -1.5f), (1f, -1.5f) })
 		{
 			var wc = Add<WheelCollider>(Obj("WheelCollider", x, 0.4f, z, jeep), w => { w.radius = 0.4f; w.suspensionDistance = 0.2f; });
@@ -244,6 +251,7 @@ public static class Demo
 		Box(turret, 4, 2, 4, true).center = new Vector3(0, 1, 0);
 		var turretCam = Obj("TurretCamera", 0, 2, -1, turret);
 		Add<Camera>(turretCam);
+		var turretLook = Add<MouseLook>(turretCam, m => m.enabled = false);
 		var turretEar = Add<AudioListener>(turretCam, l => l.enabled = false);
 		var core = Obj("FlameCore", 0, 1, 2, turret);
 		var coreScript = Add<FlameCoreScript>(core);
@@ -251,9 +259,9 @@ public static class Demo
 		Add<FlameLocalScript>(Emitter(Obj("FlameLocal", 0, 0, 0.2f, core), 0.2f, 0.3f, 30, false).gameObject);
 		Add<FlameSparksScript>(Emitter(Obj("FlameSparks", 0, 0, 0.2f, core), 0.3f, 0.5f, 20, false).gameObject);
 		var flameSound = Obj("FlameSound", 0, 0, 0, core);
-		Add<AudioSource>(flameSound, a => { a.clip = Clip("FlameLoop"); a.loop = true; a.volume = 0; });
+		Add<AudioSource>(flameSound, a => { a.clip = Clip("FlameLoop"); a.loop = true; a.volume = 0; a.Play(); });
 		Add<FlameThrowerSoundScript>(flameSound);
-		Add<RayInOut>(turret, r => { r.Mode = enter.Mounted; r.Control = coreScript; r.VehicleCam = turretCam.camera; r.CamListener = turretEar; });
+		Add<RayInOut>(turret, r => { r.Mode = enter.Mounted; r.Control = coreScript; r.Look = turretLook; r.VehicleCam = turretCam.camera; r.CamListener = turretEar; });
 		var barrel = Obj("Barrel", -8, 1, 3.5f);
 		Box(barrel, 1.2f, 2, 1.2f);
 		Add<Renderer>(barrel);

@@ -53,6 +53,7 @@ public class FlameTests
 		Assert.True(!Get<ParticleEmitter>("FlameLocal").emit && Get<ParticleEmitter>("FlameLocal").useWorldSpace);
 		Assert.False(Get<ParticleEmitter>("FlameSparks").emit);
 		Assert.Equal(0.8f, Get<AudioSource>("FlameSound").volume, 2);
+		Assert.True(Get<AudioSource>("FlameSound").isPlaying);
 	}
 
 	[Fact]

@@ -18,6 +18,10 @@ public class GunTests
 		Play("20");
 		Assert.False(Get<Renderer>("Muzzle").enabled);
 		Assert.InRange(crate.position.z, 8.3f, 8.5f);
+		Play("Mouse_Y=-6");
+		for (int i = 0; i < 10; i++)
+			Play("10 Fire1");
+		Near(new Vector3(0, 1, 0), Get("Player").transform.position);
 	}
 
 	[Fact]

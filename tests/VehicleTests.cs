@@ -60,9 +60,13 @@ public class VehicleTests
 		Assert.Equal("Player", jeep.tag);
 		Assert.True(Get<Camera>("JeepCamera").enabled && Get<AudioListener>("JeepCamera").enabled);
 		Assert.False(Camera.main);
+		Play("Mouse_X=1");
+		Assert.Contains("made BulletHole(Clone) at (10.", Play("Fire1"));
 		Play("");
 		Play("Action");
-		Play("");
+		Play("Mouse_X=1");
+		Assert.Equal(8f, Get<MouseLook>("JeepCamera").rotationX);
+		Assert.Equal(8f, Get<MouseLook>("Player").rotationX);
 		Assert.True(player.active);
 		Assert.Equal("Vehicle", jeep.tag);
 		Near(new Vector3(10, 1, 0), player.transform.position);

@@ -16,6 +16,9 @@ public class WeaponTests
 		Play("200");
 		Near(new Vector3(0.3f, -0.3f, 0.4f), Get("Rifle").transform.localPosition);
 		Assert.Equal(60f, Get<Camera>("Main Camera").fieldOfView, 2);
+		Play("Alpha4");
+		Play("200 Sights");
+		Near(new Vector3(0, -0.2f, 0.4f), Get("Launcher").transform.localPosition);
 	}
 
 	[Fact]

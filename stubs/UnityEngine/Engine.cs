@@ -292,7 +292,7 @@ namespace UnityEngine
 		public float volume = 1;
 		public bool mute, loop;
 		double end = -1;
-		public bool isPlaying => Time.t < end;
+		public bool isPlaying => loop ? end >= 0 : Time.t < end;
 		public void Play()
 		{
 			end = Time.t + (clip ? clip.length : 0);
