@@ -66,19 +66,21 @@ public static class Demo
 		return rb;
 	}
 
+	// The hip, aim and sprint poses shared by every weapon under the holder.
+	static RayGunPoser Poser(GameObject g) => Add<RayGunPoser>(g, p =>
+	{
+		p.HipPos = g.transform.localPosition;
+		p.AimPos = new Vector3(0, -0.2f, 0.4f);
+		p.SprintPos = new Vector3(0.4f, -0.4f, 0.2f);
+		p.SprintRot = new Vector3(0, -40, 0);
+	});
+
 	// A gun under the weapon holder, with its poser, muzzle flash and casing spawn point.
 	static RayGunShoot Gun(GameObject holder, string name, gunTypes[] modes, float x, Action<RayGunShoot> set,
 		GameObject spark, GameObject smoke, GameObject hole, Rigidbody casing)
 	{
 		var g = Obj(name, x, -0.3f, 0.4f, holder);
-		Add<RayGunPoser>(g, p =>
-		{
-			p.HipPos = g.transform.localPosition;
-			p.AimPos = new Vector3(0, -0.2f, 0.4f);
-			p.SprintPos = new Vector3(0.4f, -0.4f, 0.2f);
-			p.SprintRot = new Vector3(0, -40, 0);
-			p.Zoom = 1.5f;
-		});
+		Poser(g).Zoom = 1.5f;
 		var muzzle = Model(g, "Muzzle");
 		muzzle.transform.localPosition = new Vector3(0, 0, 0.6f);
 		Add<Light>(muzzle.gameObject, l => l.enabled = false);
@@ -155,13 +157,7 @@ public static class Demo
 
 		var launcher = Obj("Launcher", 0.3f, -0.3f, 0.4f, holder);
 		Model(launcher, "LauncherBody");
-		Add<RayGunPoser>(launcher, p =>
-		{
-			p.HipPos = launcher.transform.localPosition;
-			p.AimPos = new Vector3(0, -0.2f, 0.4f);
-			p.SprintPos = new Vector3(0.4f, -0.4f, 0.2f);
-			p.SprintRot = new Vector3(0, -40, 0);
-		});
+		Poser(launcher);
 		Add<RayExplosiveLuncher>(launcher, l =>
 		{
 			l.explosive = new[]
