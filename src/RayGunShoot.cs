@@ -127,8 +127,8 @@ public class RayGunShoot : MonoBehaviour
         // set actual spread which is used for projectile accuracy
         actualSpread = 0;
         // incase user does not set this pos we have our own
-        if (CasingSpawn.gameObject.transform.position == Vector3.zero)
-            CasingSpawn.transform.position = new Vector3(0.4F, -0.05F, -0.4F);
+        if (CasingSpawn.gameObject.transform.localPosition == Vector3.zero)
+            CasingSpawn.transform.localPosition = new Vector3(0.4F, -0.05F, -0.4F);
     }
 
     // Update is called once per frame
@@ -153,7 +153,7 @@ public class RayGunShoot : MonoBehaviour
             if (autoReload)
             {
                 // if we need to reload
-                if (clipcount == 0 && !reloading)
+                if (clipcount == 0 && !reloading && clips > 0)
                 {
                     // start the reload corutine
                     StartCoroutine(Reload());
@@ -317,10 +317,10 @@ public class RayGunShoot : MonoBehaviour
                     // if player is crouching decrease recoil
                     recoilRate = recoilMod;
                 }
-                // set modified recoil back to normal
-                recoilRate = setRecoil;
                 // increase camera rotation on the y axis for recoil
                 ((dynamic)mcra.GetComponent("MouseLook")).rotationY += recoilRate * Time.deltaTime * 20;
+                // set modified recoil back to normal
+                recoilRate = setRecoil;
             } // shooting and reloading end
         } // gun active end
     } // update end
@@ -660,6 +660,7 @@ public class RayGunShoot : MonoBehaviour
         v.z = NewPosZ;
         transform.localPosition = v;
 
+        originalRot = transform.rotation;
         transform.rotation = Quaternion.Slerp(transform.rotation, recoilRot, Time.deltaTime);
         yield return new WaitForSeconds(0.1f);
         KickTO();
@@ -669,11 +670,11 @@ public class RayGunShoot : MonoBehaviour
     {
         if (Mode == gunTypes.single)
         {
-            transform.Translate(0, 0, KickAmount / 4 * Time.deltaTime, Space.Self);
+            transform.Translate(0, 0, KickAmount * Time.deltaTime, Space.Self);
         }
         else
         {
-            float NewPosZ = transform.localPosition.z + KickAmount / 2 * Time.deltaTime;
+            float NewPosZ = transform.localPosition.z + KickAmount * Time.deltaTime;
             Vector3 v = transform.localPosition;
             v.z = NewPosZ;
             transform.localPosition = v;

@@ -83,6 +83,35 @@ public class GunTests
 		Assert.True(Shown("Ammo: 0~2"));
 		Play("20");
 		Assert.True(Shown("Ammo: 20~1"));
+		Get<RayGunShoot>("Rifle").autoReload = true;
+		Play("215 Fire1");
+		Play("200");
+		Play("215 Fire1");
+		Assert.True(Shown("Ammo: 0~0"));
+		Play("10");
+		Assert.Equal(0, Heard("sound Empty (Rifle)"));
+	}
+
+	[Fact]
+	public void KickBackMovesTheGunBackAndReturnsIt()
+	{
+		Ready();
+		var rifle = Get("Rifle").transform;
+		Get<RayGunPoser>("Rifle").enabled = false;
+		Get<RayGunShoot>("Rifle").recoilRot = Quaternion.Euler(-30, 0, 0);
+		var pos = rifle.localPosition;
+		Play("Fire1");
+		Assert.True(rifle.localPosition.z < pos.z);
+		var kick = Vector3.Angle(Vector3.forward, rifle.localRotation * Vector3.forward);
+		Play("10");
+		Assert.True(Vector3.Angle(Vector3.forward, rifle.localRotation * Vector3.forward) < kick);
+		for (int i = 0; i < 4; i++)
+		{
+			Play("20");
+			Play("Fire1");
+		}
+		Play("20");
+		Near(pos, rifle.localPosition);
 	}
 
 	[Fact]
