@@ -96,11 +96,11 @@ public class RayMountedWeapon : MonoBehaviour
 
     public virtual System.Collections.IEnumerator Fire()
     {
-        nextFire = 1;
         Vector3 direction = Spread();
         RaycastHit hit = default(RaycastHit);
         if (ammo > 0)
         {
+            nextFire = 1;
             audio.PlayOneShot(Sound);
             // range caps the ray length; a miss still plays the sound, kicks back and counts the
             // shot.

@@ -163,6 +163,7 @@ public class RayPlayer : MonoBehaviour
         while(i<Hitpoints)
         {
             yield return new WaitForSeconds(RegenSpeed);
+            if(CHitpoints<=0) break;
             CHitpoints++;
             i++;
         }

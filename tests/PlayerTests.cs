@@ -40,6 +40,11 @@ public class PlayerTests
 		Play("750");
 		Assert.Equal(100, Health());
 		Assert.False(Shown("Blood"));
+		Get("Player").SendMessage("ApplyDamage", 30);
+		Play("200");
+		Get("Player").SendMessage("ApplyDamage", 200);
+		Play("100");
+		Assert.Equal(0, Health());
 	}
 
 	[Fact]

@@ -31,6 +31,11 @@ public class VehicleTests
 		Assert.False(Get<Renderer>("GunMuzzle").enabled);
 		Play("25 Fire1");
 		Assert.InRange(Heard("sound MountedShot"), 4, 6);
+		var gun = Get<RayMountedWeapon>("Jeep");
+		(gun.neverEmpty, gun.ammo) = (false, 0);
+		Play("10 Fire1");
+		gun.ammo = 10;
+		Assert.Contains("sound MountedShot", Play("Fire1"));
 	}
 
 	[Fact]
