@@ -97,7 +97,7 @@ public class AI_Shoot : MonoBehaviour
 	{
 		// Needs the target within attackRange and also the first collider on the line, so anything
 		// in between blocks sight.
-		return Vector3.Distance(transform.position, target.position) <= attackRange && Physics.Linecast(transform.position, target.position, out var hitInfo) && hitInfo.transform == target;
+		return (bool)target && Vector3.Distance(transform.position, target.position) <= attackRange && Physics.Linecast(transform.position, target.position, out var hitInfo) && hitInfo.transform == target;
 	}
 
 	public virtual IEnumerator Shoot()

@@ -58,7 +58,7 @@ public class RayExplosive : MonoBehaviour
         if(Mode==nadeType.smoke && Smoke)
         {
             // The offset is chosen once, so all ten smoke objects spawn at the same point.
-            var Pos = transform.position + new Vector3(UnityEngine.Random.Range(-1, 1), UnityEngine.Random.Range(0, 1), UnityEngine.Random.Range(-1, 1));
+            var Pos = transform.position + new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(-1f, 1f));
             for(int i=0; i<10; ++i)
             {
                 var S = ((GameObject)(Instantiate(Smoke, Pos, transform.rotation)));

@@ -76,7 +76,7 @@ public class PlayerTests
 	public void HudIsDrawnAtTheBottomCorners()
 	{
 		Ready();
-		Assert.True(Shown("Label LGui (1, 494, 118, 256)"));
-		Assert.True(Shown("Label RGui (555, 494, 118, 256)"));
+		Assert.True(Shown("Label LGui (1, 494, 246, 128)"));
+		Assert.True(Shown("Label RGui (555, 494, 246, 128)"));
 	}
 }
