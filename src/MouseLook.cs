@@ -7,7 +7,6 @@
  */
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 [AddComponentMenu("Camera-Control/Mouse Look JS")]

@@ -7,7 +7,6 @@
  */
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class RayCrossHair : MonoBehaviour

@@ -6,7 +6,6 @@
  */
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class RayGamePause : MonoBehaviour

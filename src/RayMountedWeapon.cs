@@ -7,9 +7,7 @@
  * OnGUI.
  */
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class RayMountedWeapon : MonoBehaviour
@@ -76,7 +74,7 @@ public class RayMountedWeapon : MonoBehaviour
         if (mounted)
             if (Input.GetButton("Fire1"))
                 if (nextFire == 0)
-                    StartCoroutine_Auto(Fire());
+                    StartCoroutine(Fire());
     }
 
     public virtual void LateUpdate()
@@ -109,10 +107,10 @@ public class RayMountedWeapon : MonoBehaviour
                 Debug.DrawLine(transform.position, hit.point, Color.blue);
                 // ApplyDamage travels up the hierarchy from the hit collider, and objects without
                 // a receiver are skipped.
-                UnityRuntimeServices.Invoke(hit.collider, "SendMessageUpwards", new object[3] { "ApplyDamage", Damage, SendMessageOptions.DontRequireReceiver }, typeof(MonoBehaviour));
+                hit.collider.SendMessageUpwards("ApplyDamage", Damage, SendMessageOptions.DontRequireReceiver);
                 if ((bool)hit.rigidbody)
                     hit.rigidbody.AddForceAtPosition(force * direction, hit.point);
-                if (RuntimeServices.ToBool(RuntimeServices.Invoke(UnityRuntimeServices.GetProperty(hit.collider, "transform"), "CompareTag", new object[1] { "Level" })))
+                if (hit.collider.transform.CompareTag("Level"))
                 {
                     // Turns the prefab's up axis onto the surface normal so marks lie flat on the
                     // surface.
@@ -128,10 +126,10 @@ public class RayMountedWeapon : MonoBehaviour
                     }
                 }
             }
-            StartCoroutine_Auto(KickBack());
+            StartCoroutine(KickBack());
             m_FrameShot = Time.frameCount;
             if (!neverEmpty)
-                ammo = checked(ammo + -1);
+                ammo--;
             yield return new WaitForSeconds(fireRate);
             nextFire = 0;
         }
@@ -169,8 +167,7 @@ public class RayMountedWeapon : MonoBehaviour
     public virtual void OnGUI()
     {
         if (mounted)
-            GUI.Box(checked(new Rect(Screen.width - 190, Screen.height - 40, 100f, 20f)),
-                    new GUIContent(RuntimeServices.op_Addition("Ammo: ", ammo)));
+            GUI.Box(new Rect(Screen.width - 190, Screen.height - 40, 100f, 20f), new GUIContent("Ammo: " + ammo));
     }
 
     public virtual void VehicleOn()

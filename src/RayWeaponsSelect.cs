@@ -7,9 +7,7 @@
  * Level surface is close.
  */
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class RayWeaponsSelect : MonoBehaviour
@@ -52,8 +50,8 @@ public class RayWeaponsSelect : MonoBehaviour
     public void Start()
     {
         // The weapon count is read only here, so later changes to the Weapons array are not seen.
-        numWeapons = UnityScript.Lang.Extensions.get_length(Weapons);
-        StartCoroutine_Auto(Select(StartGun));
+        numWeapons = Weapons.Length;
+        StartCoroutine(Select(StartGun));
         currentWeapon = StartGun;
         gameObject.AddComponent("AudioSource");
     }
@@ -64,33 +62,33 @@ public class RayWeaponsSelect : MonoBehaviour
         {
             // Scrolling up moves to the next weapon and wraps, e.g. with 3 weapons index 2 goes to
             // 0.
-            if (!(Input.GetAxis("Mouse ScrollWheel") <= 0))
+            if (Input.GetAxis("Mouse ScrollWheel") > 0)
             {
-                if (checked(currentWeapon + 1) <= checked(numWeapons - 1))
-                    X = checked(currentWeapon + 1);
-                else if (checked(currentWeapon + 1) > checked(numWeapons - 1))
+                if (currentWeapon + 1 <= numWeapons - 1)
+                    X = currentWeapon + 1;
+                else if (currentWeapon + 1 > numWeapons - 1)
                     X = 0;
-                StartCoroutine_Auto(Select(X));
+                StartCoroutine(Select(X));
                 currentWeapon = X;
             }
             // Scrolling down moves back and wraps, e.g. index 0 goes to numWeapons - 1.
-            if (!(Input.GetAxis("Mouse ScrollWheel") >= 0))
+            if (Input.GetAxis("Mouse ScrollWheel") < 0)
             {
-                if (checked(currentWeapon - 1) >= 0)
-                    X = checked(currentWeapon - 1);
-                else if (checked(currentWeapon - 1) < 0)
-                    X = checked(numWeapons - 1);
-                StartCoroutine_Auto(Select(X));
+                if (currentWeapon - 1 >= 0)
+                    X = currentWeapon - 1;
+                else if (currentWeapon - 1 < 0)
+                    X = numWeapons - 1;
+                StartCoroutine(Select(X));
                 currentWeapon = X;
             }
-            for (int i = 0; i < numWeapons; i = checked(i + 1))
+            for (int i = 0; i < numWeapons; i++)
                 if (Input.GetKeyDown(GunKey[i]))
                 {
                     X = i;
                     // Pressing the key for the current weapon does nothing.
                     if (currentWeapon != X)
                     {
-                        StartCoroutine_Auto(Select(X));
+                        StartCoroutine(Select(X));
                         currentWeapon = X;
                     }
                 }
@@ -118,7 +116,7 @@ public class RayWeaponsSelect : MonoBehaviour
         {
             // Close to level geometry the gun tips to -50 degrees and pulls in to z = 0.1; during
             // a switch the pose is left as it is.
-            if (RuntimeServices.ToBool(RuntimeServices.Invoke(UnityRuntimeServices.GetProperty(hit.collider, "transform"), "CompareTag", new object[1] { "Level" })) && !selecting)
+            if (hit.collider.transform.CompareTag("Level") && !selecting)
             {
                 Vector3 angles = transform.localEulerAngles;
                 angles.x = -50f;
@@ -146,7 +144,7 @@ public class RayWeaponsSelect : MonoBehaviour
         selecting = true;
         // Each weapon adds a Transition * 4 wait before its message, so a switch lasts numWeapons
         // waits plus 0.2 s.
-        for (int i = 0; i < numWeapons; i = checked(i + 1))
+        for (int i = 0; i < numWeapons; i++)
             if (i == index)
             {
                 yield return new WaitForSeconds(Transition * 4);
@@ -165,7 +163,7 @@ public class RayWeaponsSelect : MonoBehaviour
 
     public virtual void deactivateWeapons()
     {
-        for (int i = 0; i < numWeapons; i = checked(i + 1))
+        for (int i = 0; i < numWeapons; i++)
             Weapons[i].SendMessage("deselectWeapon");
     }
 

@@ -197,7 +197,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 		public void StartCoroutine(IEnumerator routine) => Host.Run(this, routine);
-		public void StartCoroutine_Auto(IEnumerator routine) => Host.Run(this, routine);
 	}
 
 	public class WaitForSeconds
