@@ -3,39 +3,37 @@
  * the emitter's audio and turns on its particle emission for that frame. It also raycasts forward
  * from the emitter and places an impact prefab facing away from the hit surface.
  */
-using System;
+using UnityEngine;
 
 [System.Serializable]
-public class Helicopter_Weapon_Script : UnityEngine.MonoBehaviour
+public class Helicopter_Weapon_Script : MonoBehaviour
 {
-	public UnityEngine.GameObject gun_Emitter_Object;
+	public GameObject gun_Emitter_Object;
 
 	public float weapon_Fire_Delay;
 
-	public UnityEngine.GameObject bullet_Impact_Prefab;
+	public GameObject bullet_Impact_Prefab;
 
 	private float weapon_Fire_Timer;
-
-	public Helicopter_Weapon_Script() {}
 
 	public virtual void Update()
 	{
 		// Emission is cleared every frame, so the muzzle flash lasts only the firing frame.
-		this.gun_Emitter_Object.particleEmitter.emit = false;
-		if (UnityEngine.Input.GetButton("Fire1")) 
+		gun_Emitter_Object.particleEmitter.emit = false;
+		if (Input.GetButton("Fire1"))
 		{
-			if (!(this.weapon_Fire_Timer < this.weapon_Fire_Delay)) 
+			if (weapon_Fire_Timer >= weapon_Fire_Delay)
 			{
-				this.weapon_Fire_Timer = 0;
-				this.gun_Emitter_Object.audio.Play();
-				this.gun_Emitter_Object.particleEmitter.emit = true;
-				UnityEngine.RaycastHit raycastHit = default(UnityEngine.RaycastHit);
-				if (UnityEngine.Physics.Raycast(this.gun_Emitter_Object.transform.position, this.gun_Emitter_Object.transform.forward, out raycastHit)) UnityEngine.Object.Instantiate(this.bullet_Impact_Prefab, raycastHit.point, UnityEngine.Quaternion.LookRotation(raycastHit.normal));
+				weapon_Fire_Timer = 0;
+				gun_Emitter_Object.audio.Play();
+				gun_Emitter_Object.particleEmitter.emit = true;
+				RaycastHit hit;
+				if (Physics.Raycast(gun_Emitter_Object.transform.position, gun_Emitter_Object.transform.forward, out hit)) Instantiate(bullet_Impact_Prefab, hit.point, Quaternion.LookRotation(hit.normal));
 			}
 		}
 		// The timer keeps running while idle, so the first press fires at once; with a delay of
 		// 0.1 at 60 fps, shots land about every sixth frame.
-		this.weapon_Fire_Timer += UnityEngine.Time.deltaTime;
+		weapon_Fire_Timer += Time.deltaTime;
 	}
 
 	public virtual void Main()
