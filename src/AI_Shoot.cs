@@ -66,20 +66,19 @@ public class AI_Shoot : MonoBehaviour
 			// A t of deltaTime*0.2 closes only a small part of the gap per frame, about 0.3% at 60
 			// fps, so the height settles slowly.
 			float y = Mathf.Lerp(transform.localPosition.y, HeightZ, Time.deltaTime * 0.2f);
-			Vector3 vector = transform.localPosition;
-			vector.y = y;
-			transform.localPosition = vector;
+			Vector3 position = transform.localPosition;
+			position.y = y;
+			transform.localPosition = position;
 		}
 		// At or above HeightZ the enemy gets a small upward nudge each frame.
-		if (!(transform.localPosition.y < HeightZ))
+		if (transform.localPosition.y >= HeightZ)
 		{
 			transform.localPosition = transform.localPosition + Mathf.Sin(Time.deltaTime * 0.5f) * Vector3.up * 0.05f;
 		}
-		if (!(CanSeeTarget() == false))
+		if (CanSeeTarget())
 		{
-			Vector3 b = target.position;
-			Quaternion b2 = Quaternion.LookRotation(b - transform.position, Vector3.up);
-			transform.rotation = Quaternion.Slerp(transform.rotation, b2, Time.deltaTime * 15f);
+			Quaternion rotation = Quaternion.LookRotation(target.position - transform.position, Vector3.up);
+			transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * 15f);
 			transform.position = Vector3.Lerp(transform.position, target.transform.position + new Vector3(0.5f, 0f, 0.5f), Time.deltaTime * 0.5f);
 			Vector3 from = transform.TransformDirection(Vector3.forward);
 			Vector3 to = target.position - transform.position;
@@ -96,13 +95,13 @@ public class AI_Shoot : MonoBehaviour
 	{
 		// Needs the target within attackRange and also the first collider on the line, so anything
 		// in between blocks sight.
-		return (bool)target && Vector3.Distance(transform.position, target.position) <= attackRange && Physics.Linecast(transform.position, target.position, out var hitInfo) && hitInfo.transform == target;
+		return target && Vector3.Distance(transform.position, target.position) <= attackRange && Physics.Linecast(transform.position, target.position, out var hitInfo) && hitInfo.transform == target;
 	}
 
 	public virtual IEnumerator Shoot()
 	{
 		Shooting = true;
-		Rigidbody shots = (Rigidbody)UnityEngine.Object.Instantiate(Bullet, ShootPoint.transform.position, target.rotation);
+		Rigidbody shots = (Rigidbody)Instantiate(Bullet, ShootPoint.transform.position, target.rotation);
 		shots.velocity = transform.TransformDirection(Vector3.forward * 40f);
 		Vector3 direction = Spread();
 		RaycastHit hit;
@@ -123,10 +122,10 @@ public class AI_Shoot : MonoBehaviour
 
 	public virtual IEnumerator ShootProjectile()
 	{
-		float vx = (float)(1 - 2 * UnityEngine.Random.value) * 0.08f;
+		float vx = (1 - 2 * UnityEngine.Random.value) * 0.08f;
 		Shooting = true;
-		Rigidbody projectile = (Rigidbody)UnityEngine.Object.Instantiate(Bullet, transform.position, target.rotation);
-		projectile.velocity = transform.TransformDirection(new Vector3(UnityEngine.Random.Range(0f - vx, vx), 0f, 1f) * 35f);
+		Rigidbody projectile = (Rigidbody)Instantiate(Bullet, transform.position, target.rotation);
+		projectile.velocity = transform.TransformDirection(new Vector3(UnityEngine.Random.Range(-vx, vx), 0f, 1f) * 35f);
 		yield return new WaitForSeconds(0.15f);
 		Shooting = false;
 	}
@@ -135,8 +134,8 @@ public class AI_Shoot : MonoBehaviour
 	{
 		// Each offset is uniform in [-0.2, 0.2] against a forward of 1, tilting the ray up to
 		// about 11 degrees per axis.
-		float x = (float)(1 - 2 * UnityEngine.Random.value) * 0.2f;
-		float y = (float)(1 - 2 * UnityEngine.Random.value) * 0.2f;
+		float x = (1 - 2 * UnityEngine.Random.value) * 0.2f;
+		float y = (1 - 2 * UnityEngine.Random.value) * 0.2f;
 		return ShootPoint.transform.TransformDirection(new Vector3(x, y, 1f));
 	}
 }

@@ -54,25 +54,25 @@ public class MouseLook : MonoBehaviour
 			rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
 			rotationX = ClampAngle(rotationX, minimumX, maximumX);
 			rotationY = ClampAngle(rotationY, minimumY, maximumY);
-			Quaternion quaternion = Quaternion.AngleAxis(rotationX, Vector3.up);
-			Quaternion quaternion2 = Quaternion.AngleAxis(rotationY, Vector3.left);
+			Quaternion xQuaternion = Quaternion.AngleAxis(rotationX, Vector3.up);
+			Quaternion yQuaternion = Quaternion.AngleAxis(rotationY, Vector3.left);
 			// Yaw comes before pitch, so pitch turns about the already yawed axis and adds no
 			// roll.
-			transform.localRotation = originalRotation * quaternion * quaternion2;
+			transform.localRotation = originalRotation * xQuaternion * yQuaternion;
 		}
 		else if (axes == RotationAxes.MouseX)
 		{
 			rotationX += Input.GetAxis("Mouse X") * sensitivityX;
 			rotationX = ClampAngle(rotationX, minimumX, maximumX);
-			Quaternion quaternion = Quaternion.AngleAxis(rotationX, Vector3.up);
-			transform.localRotation = originalRotation * quaternion;
+			Quaternion xQuaternion = Quaternion.AngleAxis(rotationX, Vector3.up);
+			transform.localRotation = originalRotation * xQuaternion;
 		}
 		else
 		{
 			rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
 			rotationY = ClampAngle(rotationY, minimumY, maximumY);
-			Quaternion quaternion2 = Quaternion.AngleAxis(rotationY, Vector3.left);
-			transform.localRotation = originalRotation * quaternion2;
+			Quaternion yQuaternion = Quaternion.AngleAxis(rotationY, Vector3.left);
+			transform.localRotation = originalRotation * yQuaternion;
 		}
 	}
 
@@ -89,11 +89,11 @@ public class MouseLook : MonoBehaviour
 	{
 		// Wraps once by 360 before clamping, so 370 becomes 10, and with the default -360..360 yaw
 		// range the yaw does not stop at a limit.
-		if (!(angle >= -360f))
+		if (angle < -360f)
 		{
 			angle += 360f;
 		}
-		if (!(angle <= 360f))
+		if (angle > 360f)
 		{
 			angle -= 360f;
 		}

@@ -82,19 +82,13 @@ public class RayCrossHair : MonoBehaviour
 		{
 			guiCrosshair.color = guiColor;
 		}
-		// Rect is a struct, so each field is set on a copy and written back. The inset sits at
+		// Rect is a struct, so the fields are set on a copy that is written back. The inset sits at
 		// -guiSize/2 + 8 on both axes, so a size of 48 gives x = y = -16.
 		Rect pixelInset = guiCrosshair.pixelInset;
-		float width = (pixelInset.width = guiSize);
-		guiCrosshair.pixelInset = pixelInset;
-		pixelInset = guiCrosshair.pixelInset;
-		float height = (pixelInset.height = guiSize);
-		guiCrosshair.pixelInset = pixelInset;
-		pixelInset = guiCrosshair.pixelInset;
-		float x = (pixelInset.x = (0f - (guiSize / 2f)) + 8f);
-		guiCrosshair.pixelInset = pixelInset;
-		pixelInset = guiCrosshair.pixelInset;
-		float y = (pixelInset.y = (0f - (guiSize / 2f)) + 8f);
+		pixelInset.width = guiSize;
+		pixelInset.height = guiSize;
+		pixelInset.x = -guiSize / 2f + 8f;
+		pixelInset.y = -guiSize / 2f + 8f;
 		guiCrosshair.pixelInset = pixelInset;
 	}
 
@@ -102,9 +96,9 @@ public class RayCrossHair : MonoBehaviour
 	{
 		// Draws at half the texture size, so a 64-pixel texture is drawn 32 wide; the position
 		// puts its centre at the screen centre.
-		int num = crosshair.width / 2;
-		int num2 = crosshair.height / 2;
-		position = new Rect((Screen.width - num) / 2, (Screen.height - num2) / 2, num, num2);
+		int width = crosshair.width / 2;
+		int height = crosshair.height / 2;
+		position = new Rect((Screen.width - width) / 2, (Screen.height - height) / 2, width, height);
 		if (!Input.GetButton("Sights"))
 		{
 			GUI.DrawTexture(position, crosshair);

@@ -38,9 +38,9 @@ public class RayGamePause : MonoBehaviour
 	{
 		Input.ResetInputAxes();
 		// The message also reaches this object, so its own DidPause sets wasLocked here as well.
-		foreach (GameObject gameObject in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
 		{
-			gameObject.SendMessage("DidPause", pause, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("DidPause", pause, SendMessageOptions.DontRequireReceiver);
 		}
 		transform.position = Vector3.zero;
 		if (pause)

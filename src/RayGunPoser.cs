@@ -52,7 +52,7 @@ public class RayGunPoser : MonoBehaviour
 			aiming = true;
 			Gap = AimPos1 - transform.localPosition;
 			if (transform.localPosition != AimPos1)
-				if (!(Mathf.Abs(Vector3.Distance(transform.localPosition, AimPos1)) >= (Gap.magnitude / Speed) * Time.deltaTime))
+				if (Mathf.Abs(Vector3.Distance(transform.localPosition, AimPos1)) < (Gap.magnitude / Speed) * Time.deltaTime)
 					transform.localPosition = AimPos1;
 				else
 					transform.localPosition = transform.localPosition + Gap / Speed * Time.deltaTime;
@@ -89,8 +89,6 @@ public class RayGunPoser : MonoBehaviour
 			running = true;
 			aiming = false;
 			Gap = SprintPos1 - transform.localPosition;
-            float X = Input.GetAxis("Horizontal");
-            float Z = Input.GetAxis("Vertical");
             float MoveD = Mathf.Abs(Input.GetAxis("Vertical") * Input.GetAxis("Vertical"));
             Vector3 spr = (Gap / Speed) * Time.deltaTime * 2;
 			if (MoveD == 0)
@@ -99,23 +97,23 @@ public class RayGunPoser : MonoBehaviour
 				transform.localEulerAngles = HipRot;
 			}
 			if (transform.localPosition != SprintPos1)
-				if (!(Mathf.Abs(Vector3.Distance(transform.localPosition, SprintPos1)) >= (Gap.magnitude / Speed) * Time.deltaTime))
+				if (Mathf.Abs(Vector3.Distance(transform.localPosition, SprintPos1)) < (Gap.magnitude / Speed) * Time.deltaTime)
 				{
-					if (!(MoveD <= 0))
+					if (MoveD > 0)
 						transform.localPosition = SprintPos1;
 				}
 				else
 				{
-					if (!(MoveD <= 0))
+					if (MoveD > 0)
 						transform.localPosition = transform.localPosition + spr;
 				}
 			if (transform.localEulerAngles != SprintRot)
-				if (!(MoveD <= 0))
+				if (MoveD > 0)
 				{
                     float repl;
                     for (repl = 0; repl < 10; repl += 0.2f)
                         transform.localEulerAngles = transform.localEulerAngles + SprintRot / 2 * Time.deltaTime * 5;
-                    if (!(repl < 10))
+                    if (repl >= 10)
 						transform.localEulerAngles = SprintRot;
                     repl = 0;
 				}
@@ -138,7 +136,7 @@ public class RayGunPoser : MonoBehaviour
 			running = false;
 			Gap = HipPos1 - transform.localPosition;
 			if (transform.localPosition != HipPos1)
-				if (!(Mathf.Abs(Vector3.Distance(transform.localPosition, HipPos1)) >= (Gap.magnitude / Speed) * Time.deltaTime))
+				if (Mathf.Abs(Vector3.Distance(transform.localPosition, HipPos1)) < (Gap.magnitude / Speed) * Time.deltaTime)
 					transform.localPosition = HipPos1;
 				else
 					transform.localPosition = transform.localPosition + Gap / Speed * Time.deltaTime;
