@@ -53,7 +53,7 @@ public class RayExplosive : MonoBehaviour
     {
         if(Mode!=nadeType.smoke)
         {
-            var Blast = ((GameObject)(Instantiate(this.Explosion, transform.position, transform.rotation)));
+            Instantiate(this.Explosion, transform.position, transform.rotation);
         }
         if(Mode==nadeType.smoke && Smoke)
         {
@@ -61,7 +61,7 @@ public class RayExplosive : MonoBehaviour
             var Pos = transform.position + new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(-1f, 1f));
             for(int i=0; i<10; ++i)
             {
-                var S = ((GameObject)(Instantiate(Smoke, Pos, transform.rotation)));
+                Instantiate(Smoke, Pos, transform.rotation);
             }
         }
         Kill();

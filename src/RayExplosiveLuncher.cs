@@ -32,11 +32,11 @@ public class RayExplosiveLuncher : MonoBehaviour
 	public virtual void Update()
 	{
 		count = counts[i];
-        if (UnityEngine.Input.GetButton("Fire1") && gunActive && !throwing && Power < Speed)
+        if (Input.GetButton("Fire1") && gunActive && !throwing && Power < Speed)
 			Power += MinSpeed * Time.deltaTime * 5;
-		if (UnityEngine.Input.GetButtonUp("Fire1") && gunActive && !throwing)
+		if (Input.GetButtonUp("Fire1") && gunActive && !throwing)
 			StartCoroutine(Fire(Power));
-		if (UnityEngine.Input.GetKeyDown("x") && gunActive)
+		if (Input.GetKeyDown("x") && gunActive)
 			if (i + 1 <= explosive.Length - 1)
 				i = i + 1 ;
 			else if (i + 1 > explosive.Length - 1)
@@ -102,11 +102,11 @@ public class RayExplosiveLuncher : MonoBehaviour
 	{
 		if (gunActive)
 		{
-            UnityEngine.GUI.Box(new UnityEngine.Rect(Screen.width - 150, Screen.height - 60, Power * 2, 20), new UnityEngine.GUIContent(string.Empty));
-            UnityEngine.GUI.Box(new UnityEngine.Rect(Screen.width - 190, Screen.height - 60, 30, 20), new UnityEngine.GUIContent(string.Empty + (i + 1)));
-            UnityEngine.GUI.Box(new UnityEngine.Rect(50, Screen.height - 30, 100, 20), new UnityEngine.GUIContent(explosive[i].name));
+            GUI.Box(new Rect(Screen.width - 150, Screen.height - 60, Power * 2, 20), new GUIContent(string.Empty));
+            GUI.Box(new Rect(Screen.width - 190, Screen.height - 60, 30, 20), new GUIContent(string.Empty + (i + 1)));
+            GUI.Box(new Rect(50, Screen.height - 30, 100, 20), new GUIContent(explosive[i].name));
 		}
-        UnityEngine.GUI.Box(new UnityEngine.Rect(Screen.width - 190, Screen.height - 25, 100, 19.5f), new UnityEngine.GUIContent("Count:   " + count));
+        GUI.Box(new Rect(Screen.width - 190, Screen.height - 25, 100, 19.5f), new GUIContent("Count:   " + count));
 	}
 	public virtual void Main()
 	{

@@ -37,7 +37,7 @@ public class RayGravGun : MonoBehaviour
 		{
 			if (gravityGunState == GravityGunState.Free)
 			{
-                if (UnityEngine.Input.GetButton("Fire1"))
+                if (Input.GetButton("Fire1"))
 				{
                     RaycastHit hit = new RaycastHit();
                     if (Physics.Raycast(transform.position, transform.forward, out hit, this.catchRange, this.layerMask) && hit.rigidbody && hit.rigidbody.mass <= this.massCap)
@@ -51,13 +51,13 @@ public class RayGravGun : MonoBehaviour
 			{
                 rigid.MovePosition(transform.position + transform.forward * holdDistance);
 				rigid.useGravity = false;
-                if (!UnityEngine.Input.GetButton("Fire1"))
+                if (!Input.GetButton("Fire1"))
 					gravityGunState = GravityGunState.Occupied;
 			}
 			else if (gravityGunState == GravityGunState.Occupied)
 			{
                 rigid.MovePosition(transform.position + transform.forward * holdDistance);
-                if (UnityEngine.Input.GetButton("Fire1"))
+                if (Input.GetButton("Fire1"))
 					gravityGunState = GravityGunState.Charge;
 			}
 			if (gravityGunState == GravityGunState.Charge)
@@ -67,7 +67,7 @@ public class RayGravGun : MonoBehaviour
 					currentForce = currentForce + this.forceChargePerSec * Time.deltaTime;
 				else
 					currentForce = this.maxForce;
-                if (!UnityEngine.Input.GetButton("Fire1"))
+                if (!Input.GetButton("Fire1"))
 					gravityGunState = GravityGunState.Release;
 			}
 			else if (gravityGunState == GravityGunState.Release)
@@ -109,8 +109,8 @@ public class RayGravGun : MonoBehaviour
 	{
 		if (gunActive)
 		{
-            UnityEngine.GUI.Box(new UnityEngine.Rect(50, Screen.height - 30, 100, 20), new UnityEngine.GUIContent("State: " + this.gravityGunState));
-            UnityEngine.GUI.Box(new UnityEngine.Rect(Screen.width - 190, Screen.height - 60, this.currentForce, 20), new UnityEngine.GUIContent(string.Empty));
+            GUI.Box(new Rect(50, Screen.height - 30, 100, 20), new GUIContent("State: " + this.gravityGunState));
+            GUI.Box(new Rect(Screen.width - 190, Screen.height - 60, this.currentForce, 20), new GUIContent(string.Empty));
 		}
 	}
 	public virtual void Main()

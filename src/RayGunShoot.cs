@@ -277,7 +277,7 @@ public class RayGunShoot : MonoBehaviour
                     {
                         slowRecoilMod = recoilRate / 2;
                     }
-                    ((dynamic)mcra.GetComponent("MouseLook")).rotationY -= slowRecoilMod * Time.deltaTime * 5;
+                    ((MouseLook)mcra.GetComponent("MouseLook")).rotationY -= slowRecoilMod * Time.deltaTime * 5;
                 }
                 // if we can switch guns
                 if (CanSwitch && Input.GetKeyDown("x"))
@@ -318,7 +318,7 @@ public class RayGunShoot : MonoBehaviour
                     recoilRate = recoilMod;
                 }
                 // increase camera rotation on the y axis for recoil
-                ((dynamic)mcra.GetComponent("MouseLook")).rotationY += recoilRate * Time.deltaTime * 20;
+                ((MouseLook)mcra.GetComponent("MouseLook")).rotationY += recoilRate * Time.deltaTime * 20;
                 // set modified recoil back to normal
                 recoilRate = setRecoil;
             } // shooting and reloading end
@@ -357,12 +357,12 @@ public class RayGunShoot : MonoBehaviour
     public virtual void ModeSwitch()
     {
         // if amount of modes is less then or equal to 
-        if (i + 1 <= ((System.Array)Modes).GetLength(0) - 1)
+        if (i + 1 <= Modes.Length - 1)
         {
             // sets i to a new value
             i = i + 1;
         }
-        else if (i + 1 > ((System.Array)Modes).GetLength(0) - 1)
+        else if (i + 1 > Modes.Length - 1)
         {
             // resets i to 0
             i = 0;
@@ -718,7 +718,7 @@ public class RayGunShoot : MonoBehaviour
         // close the gun
         gunActive = false;
         // set the gunpose scripts destination(eg5)
-        ((Behaviour)Poser).enabled = true;
+        Poser.enabled = true;
         // set a local dynamic called guns(can be any index) used to hold the ray guns renderers
         var Guns = gameObject.GetComponentsInChildren<Renderer>();
         // wait the spesified amount
@@ -743,7 +743,7 @@ public class RayGunShoot : MonoBehaviour
         // close the gun
         gunActive = false;
         // close the ray guns pose script so we can fix his arms
-        ((Behaviour)Poser).enabled = false;
+        Poser.enabled = false;
         // wait a little bit so that we have time to transition
         yield return new WaitForSeconds(0.15f);
         // set a local dynamic called guns

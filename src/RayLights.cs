@@ -27,10 +27,9 @@ public class RayLights : MonoBehaviour
     //Attaches to the object that has the script then saves it in the "lights" variable
     public virtual void Awake()
     {
-        bool tru = true;
         lights = (Light)gameObject.GetComponent("Light");
 
-        if (lights.enabled == tru)
+        if (lights.enabled)
         {
             On = true;
         }

@@ -79,7 +79,7 @@ public class RayMountedWeapon : MonoBehaviour
 
     public virtual void LateUpdate()
     {
-        if ((bool)Muzzle)
+        if (Muzzle)
             if (m_FrameShot == Time.frameCount)
             {
                 Muzzle.enabled = true;
@@ -108,21 +108,21 @@ public class RayMountedWeapon : MonoBehaviour
                 // ApplyDamage travels up the hierarchy from the hit collider, and objects without
                 // a receiver are skipped.
                 hit.collider.SendMessageUpwards("ApplyDamage", Damage, SendMessageOptions.DontRequireReceiver);
-                if ((bool)hit.rigidbody)
+                if (hit.rigidbody)
                     hit.rigidbody.AddForceAtPosition(force * direction, hit.point);
                 if (hit.collider.transform.CompareTag("Level"))
                 {
                     // Turns the prefab's up axis onto the surface normal so marks lie flat on the
                     // surface.
                     Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
-                    if ((bool)BulletHole)
+                    if (BulletHole)
                     {
-                        GameObject BulletHole = (GameObject)UnityEngine.Object.Instantiate(this.BulletHole, hit.point, rotation);
+                        Instantiate(BulletHole, hit.point, rotation);
                     }
 
-                    if ((bool)Smoke)
+                    if (Smoke)
                     {
-                        GameObject Smoke = (GameObject)UnityEngine.Object.Instantiate(this.Smoke, hit.point, rotation);
+                        Instantiate(Smoke, hit.point, rotation);
                     }
                 }
             }
