@@ -107,9 +107,9 @@ public class FlameScript : MonoBehaviour
 					// particles age.
 					var factor = Random.Range (1f - (particleEmitter.maxEnergy - particles [i].energy) / 4f, 1f + (particleEmitter.maxEnergy - particles [i].energy) / 4);
 					
-					// newVelocity holds a target point ahead of the emitter along forward,
-					// 2.5·factor·age/0.4 units out, so about 2.5 units at age 0.4.
-					var newVelocity = particleEmitter.transform.position + transform.forward * 2.5f * factor * ((particleEmitter.maxEnergy - particles [i].energy) / minRandomOffsetEnergyAtBegin);
+					// targetPoint lies ahead of the emitter along forward, 2.5·factor·age/0.4 units
+					// out, so about 2.5 units at age 0.4.
+					var targetPoint = particleEmitter.transform.position + transform.forward * 2.5f * factor * ((particleEmitter.maxEnergy - particles [i].energy) / minRandomOffsetEnergyAtBegin);
 					
 					// Velocity is reset to 6 along forward every frame and then jittered on each
 					// axis by up to ±age/0.4.
@@ -123,9 +123,9 @@ public class FlameScript : MonoBehaviour
 					
 					// Larger particles aim a quarter of their size lower.
 					if (particles [i].size < 0.2f)
-						particles [i].position = particles [i].position * lerp + (newVelocity) * (1 - lerp);
+						particles [i].position = particles [i].position * lerp + targetPoint * (1 - lerp);
 					else
-						particles [i].position = particles [i].position * lerp + (newVelocity + new Vector3 (0, -particles [i].size / 4f, 0)) * (1 - lerp);
+						particles [i].position = particles [i].position * lerp + (targetPoint + new Vector3 (0, -particles [i].size / 4f, 0)) * (1 - lerp);
 					
 					// Keeps steered particles at or above y = 0.
 					var y = Mathf.Clamp (particles [i].position.y, 0, 10000);

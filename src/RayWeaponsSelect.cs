@@ -45,7 +45,7 @@ public class RayWeaponsSelect : MonoBehaviour
     /// <summary>
     /// Target index chosen this frame.
     /// </summary>
-    private int X;
+    private int targetWeapon;
 
     public void Start()
     {
@@ -65,31 +65,31 @@ public class RayWeaponsSelect : MonoBehaviour
             if (Input.GetAxis("Mouse ScrollWheel") > 0)
             {
                 if (currentWeapon + 1 <= numWeapons - 1)
-                    X = currentWeapon + 1;
+                    targetWeapon = currentWeapon + 1;
                 else if (currentWeapon + 1 > numWeapons - 1)
-                    X = 0;
-                StartCoroutine(Select(X));
-                currentWeapon = X;
+                    targetWeapon = 0;
+                StartCoroutine(Select(targetWeapon));
+                currentWeapon = targetWeapon;
             }
             // Scrolling down moves back and wraps, e.g. index 0 goes to numWeapons - 1.
             if (Input.GetAxis("Mouse ScrollWheel") < 0)
             {
                 if (currentWeapon - 1 >= 0)
-                    X = currentWeapon - 1;
+                    targetWeapon = currentWeapon - 1;
                 else if (currentWeapon - 1 < 0)
-                    X = numWeapons - 1;
-                StartCoroutine(Select(X));
-                currentWeapon = X;
+                    targetWeapon = numWeapons - 1;
+                StartCoroutine(Select(targetWeapon));
+                currentWeapon = targetWeapon;
             }
             for (int i = 0; i < numWeapons; i++)
                 if (Input.GetKeyDown(GunKey[i]))
                 {
-                    X = i;
+                    targetWeapon = i;
                     // Pressing the key for the current weapon does nothing.
-                    if (currentWeapon != X)
+                    if (currentWeapon != targetWeapon)
                     {
-                        StartCoroutine(Select(X));
-                        currentWeapon = X;
+                        StartCoroutine(Select(targetWeapon));
+                        currentWeapon = targetWeapon;
                     }
                 }
             // Eases the holder back up to y = 0 over about 0.1 s once switching ends.
