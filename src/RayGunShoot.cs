@@ -433,13 +433,13 @@ public class RayGunShoot : MonoBehaviour
                     if (Smoke)
                     {
                         // Instantiate the smoke at hit
-                        GameObject smok = (GameObject)Instantiate(Smoke, hit.point, rotateTowards);
+                        Instantiate(Smoke, hit.point, rotateTowards);
 
                     }
                 }
                 if (!hit.collider.transform.CompareTag("Enemy"))//Or change it for everywhere else
                 {////Sparks
-                    GameObject spa = (GameObject)Instantiate(Spark, hit.point, transform.rotation);
+                    Instantiate(Spark, hit.point, transform.rotation);
                 }
             }
             // if we have a casing to eject and make
@@ -527,14 +527,14 @@ public class RayGunShoot : MonoBehaviour
                 if (Smoke)
                 {
                     // instantiate the smoke
-                    GameObject smok = (GameObject)Instantiate(Smoke, hit.point, rotateTowards);
+                    Instantiate(Smoke, hit.point, rotateTowards);
                 }
             }
             // if we hit a non enemy
             if (!hit.collider.transform.CompareTag("Enemy"))//Or change it for everywhere else
             {
                 // shows we hit something by creating a spark
-                GameObject spa = (GameObject)Instantiate(Spark, hit.point, transform.rotation);
+                Instantiate(Spark, hit.point, transform.rotation);
             }
 
         }

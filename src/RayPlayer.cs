@@ -105,13 +105,13 @@ public class RayPlayer : MonoBehaviour
     
     public virtual void  OnGUI ()
     {
-        Rect Syr = new Rect(0, 0, Screen.width, Screen.height);
+        Rect FullScreen = new Rect(0, 0, Screen.width, Screen.height);
         // There is no overlay at 100 or more, and lower health picks a heavier splat, so
         // BloodSplats needs at least four entries.
-        if(CHitpoints<30) GUI.DrawTexture(Syr, BloodSplats[0], ScaleMode.ScaleAndCrop);
-        if(CHitpoints<60 && CHitpoints>=30) GUI.DrawTexture(Syr, BloodSplats[1], ScaleMode.ScaleAndCrop);
-        if(CHitpoints<80 && CHitpoints>=60) GUI.DrawTexture(Syr, BloodSplats[2], ScaleMode.ScaleAndCrop);
-        if(CHitpoints<100 && CHitpoints>=80) GUI.DrawTexture(Syr, BloodSplats[3], ScaleMode.ScaleAndCrop);
+        if(CHitpoints<30) GUI.DrawTexture(FullScreen, BloodSplats[0], ScaleMode.ScaleAndCrop);
+        if(CHitpoints<60 && CHitpoints>=30) GUI.DrawTexture(FullScreen, BloodSplats[1], ScaleMode.ScaleAndCrop);
+        if(CHitpoints<80 && CHitpoints>=60) GUI.DrawTexture(FullScreen, BloodSplats[2], ScaleMode.ScaleAndCrop);
+        if(CHitpoints<100 && CHitpoints>=80) GUI.DrawTexture(FullScreen, BloodSplats[3], ScaleMode.ScaleAndCrop);
 
         GUI.color=Color.red;
         // The bar's width in pixels equals the current health.
